@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start: the engine's part and no more. Registers the scene loaders, loads "title" and runs
@@ -12,10 +13,7 @@ public static class Program {
 	private const float FRAME = 1f / 60f;
 
 	public static void Main(string[] args) {
-		Engine.scenes["title"] = Scenes.title;
-		Engine.scenes["game"] = Scenes.game;
-		Engine.scenes["hg"] = Scenes.hg;
-		Scenes.prefabs();
+		Scenes.register();
 		Engine.LoadLevel("title");
 
 		TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
@@ -91,8 +89,8 @@ public static class Program {
 	private static void show(Transform t, string indent) {
 		GameObject go = t.gameObject;
 		SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
-		UnityEngine.UI.Image image = go.GetComponent<UnityEngine.UI.Image>();
-		UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
+		Image image = go.GetComponent<Image>();
+		Text text = go.GetComponent<Text>();
 		Sprite sprite = renderer != null ? renderer.sprite : image != null ? image.sprite : null;
 		Console.WriteLine(indent + go.name + " active=" + go.activeInHierarchy + " position=" + t.position
 			+ " z=" + t.eulerAngles.z.ToString("F1", CultureInfo.InvariantCulture) + " scale=" + t.localScale

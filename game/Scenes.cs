@@ -9,7 +9,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes {
 
-	public static void prefabs() {
+	// A loader for each scene that the scripts load, and the prefabs that Resources.Load asks for.
+	public static void register() {
+		Engine.scenes["title"] = title;
+		Engine.scenes["game"] = game;
+		Engine.scenes["hg"] = hg;
 		foreach (string name in new[] { "NukegeA", "NukegeB" }) {
 			GameObject prefab = sprite(name, null, 0, 0);
 			prefab.AddComponent<Nukege>();

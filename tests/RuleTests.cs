@@ -14,10 +14,7 @@ public class RuleTests {
 
 	static RuleTests() {
 		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.GetTempFileName());
-		Engine.scenes["title"] = Scenes.title;
-		Engine.scenes["game"] = Scenes.game;
-		Engine.scenes["hg"] = Scenes.hg;
-		Scenes.prefabs();
+		Scenes.register();
 	}
 
 	public RuleTests() {
