@@ -52,6 +52,9 @@ public class JobTests {
 		Assert.Contains("[native] sendIntScore", s.output);
 		Assert.Contains("[native] alert プライバシーモードがアンロックされた!", s.output);
 		Assert.Equal("1", s.prefs["missionLv"]);
+
+		s = new Start().run(START + FALL, lang: "de_DE.UTF-8");
+		Assert.Contains("[native] setAdPosition 0 | 0.85 | -2", s.output);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Static bridge to one Java class. Every call goes through a single entry point, callVoid,
@@ -101,10 +102,9 @@ public class CallJava
 	public static void SetAdPosition(float x, float y, int addHalf)
 	{
 		AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
-		// Numbers are sent as text through string concatenation, which uses the current culture,
-		// so in some locales 1.5f becomes "1,5"; the Java side has to parse whatever format
-		// arrives.
-		bridge.CallStatic("callVoid", "setAdPosition" , x + "", y + "", addHalf + "", String.Empty);
+		// Numbers are sent as text in the invariant culture, so 1.5f is "1.5" and -2 is "-2" in
+		// every locale.
+		bridge.CallStatic("callVoid", "setAdPosition" , x.ToString(CultureInfo.InvariantCulture), y.ToString(CultureInfo.InvariantCulture), addHalf.ToString(CultureInfo.InvariantCulture), String.Empty);
 	}
 
     /// <summary>
@@ -136,9 +136,8 @@ public class CallJava
     public static void ShowAdMob320x100Ad(string adUnitID, float y)
     {
         AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
-        // The y position is sent as a float string, with the same culture-dependent formatting as
-        // setAdPosition.
-        bridge.CallStatic("callVoid", "showAdMob320x100Ad", adUnitID, y + "", String.Empty, String.Empty);
+        // The y position is sent as a float string, in the same invariant format as setAdPosition.
+        bridge.CallStatic("callVoid", "showAdMob320x100Ad", adUnitID, y.ToString(CultureInfo.InvariantCulture), String.Empty, String.Empty);
     }
 
     /// <summary>
@@ -188,7 +187,7 @@ public class CallJava
 	{
 		
 		AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
-		bridge.CallStatic("callVoid", "showAdcropsTelopAd" , posY + "", String.Empty, String.Empty,String.Empty);
+		bridge.CallStatic("callVoid", "showAdcropsTelopAd" , posY.ToString(CultureInfo.InvariantCulture), String.Empty, String.Empty,String.Empty);
 	}
 	
 	public static void RemoveAdcropsTelopAd()
@@ -211,7 +210,7 @@ public class CallJava
 	{
 		AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
 		// iconSize goes as a float string in the second slot; icons is passed through unchanged.
-		bridge.CallStatic("callVoid", "showAdcropsIcon", icons,iconSize + "",String.Empty,String.Empty);
+		bridge.CallStatic("callVoid", "showAdcropsIcon", icons,iconSize.ToString(CultureInfo.InvariantCulture),String.Empty,String.Empty);
 	}
 	
 	public static void HideAdcropsIcon()
@@ -232,9 +231,8 @@ public class CallJava
     public static void ShowTextField(float posX, float posY, float width, float height, String text, String placeHolder)
     {
         // Packs the rectangle as "x,y,width,height", e.g. 10,20,300,40 becomes "10,20,300,40". The
-        // order must match what the Java side splits, and culture-formatted decimals with commas
-        // would add extra fields.
-        String t = posX + "," + posY + "," + width + "," + height;
+        // order must match what the Java side splits; decimals are invariant, so none holds a comma.
+        String t = String.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", posX, posY, width, height);
         AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
         bridge.CallStatic("callVoid", "showTextField", t, text, placeHolder, String.Empty);
     }
@@ -303,7 +301,7 @@ public class CallJava
     {
         AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
         // per is sent as a float string.
-        bridge.CallStatic("callVoid", "sendAchievement",achievementID, per + "", String.Empty, String.Empty);
+        bridge.CallStatic("callVoid", "sendAchievement",achievementID, per.ToString(CultureInfo.InvariantCulture), String.Empty, String.Empty);
     }
 
 	///////////////////////////////////////////////
@@ -376,7 +374,7 @@ public class CallJava
 	{
 		AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
 		// All four slots are used; iconSize is formatted as a float string.
-		bridge.CallStatic("callVoid", "showNendIcon",nendID,spotID, icons,iconSize + "");
+		bridge.CallStatic("callVoid", "showNendIcon",nendID,spotID, icons,iconSize.ToString(CultureInfo.InvariantCulture));
 	}
 
 	public static void HideNendIcon()
