@@ -59,10 +59,11 @@ public class JobTests {
 
 	[Fact]
 	public void JumpModeLandsOnTheNextHeadAndFallsBehindTheCamera() {
-		Start s = new Start("unlockDatsu=1").run("wait 0.5\npress TitleMain onPressDatsuModeButton\nwait 2.5\ntilt 0.1\nwait 0.15\ntilt 0\nwait 1.8\nshow hage\ntap 10 10\nwait 0.6\nshow border\nshow Main Camera\nwait 8\nshow GameoverPanel\n");
+		Start s = new Start("unlockDatsu=1", "optionPrivacy=1").run("wait 0.5\npress TitleMain onPressDatsuModeButton\nwait 2.5\ntilt 0.1\nwait 0.15\ntilt 0\nwait 1.8\nshow hage\ntap 10 10\nwait 0.6\nshow border\nshow Main Camera\nshow prevHage\nwait 8\nshow GameoverPanel\n");
 		Assert.Contains(s.output.Split('\n'), l => l.Contains("KamitabaA(Clone)") && Start.number(Regex.Match(l, @", (-?[\d.]+),").Groups[1].Value) < -1.7f);
 		Assert.InRange(s.shownX("border").Last(), 4f, 8f);
 		Assert.True(s.shownX("Main Camera").Last() > 0);
+		Assert.Contains("sprite=hagePrivacy", s.shown("prevHage"));
 		Assert.Contains("active=True", s.shown("GameoverPanel"));
 	}
 
@@ -72,11 +73,22 @@ public class JobTests {
 		Assert.Contains("NukegeA(Clone) active=True", s.output);
 		Assert.Contains("active=True", s.shown("GameoverPanel"));
 		Assert.True(s.prefs.ContainsKey("bestTime"));
+
+		s = new Start("unlockIku=1").run("wait 0.5\npress TitleMain onPressIkuModeButton\nwait 3\n" + string.Concat(Enumerable.Repeat("tap hage\nwait 0.9\nshow hageBase\n", 16))
+			+ string.Concat(Enumerable.Repeat("wait 2\ntap hage\nwait 6\npress GameoverPanel onPressContinueButton\nshow hageBase\n", 2)));
+		Assert.StartsWith("hageBase active=False", s.shown("hageBase"));
+		string[] lines = s.output.Split('\n');
+		foreach (int i in Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("hageBase active=False"))) {
+			float[] b = Regex.Matches(lines[i], @"-?\d+\.\d+").Select(m => Start.number(m.Value)).ToArray();
+			float[] h = Regex.Matches(lines[i + 1], @"-?\d+\.\d+").Select(m => Start.number(m.Value)).ToArray();
+			double z = b[3] * Math.PI / 180;
+			Assert.InRange((h[0] - b[0]) * Math.Cos(z) + (h[1] - b[1]) * Math.Sin(z), -0.03, 0.03);
+		}
 	}
 
 	[Fact]
 	public void HGModeClearUnlocksLevelSixAndTheBackKeyReturns() {
-		Start s = new Start("missionLv=5", "playedDatsu=1", "playedIku=1").run("wait 0.5\npress TitleMain onPressHGButton\nwait 5.6\nshow gokou\nwait 1\nkey escape\nwait 0.5\nshow uiPanel\n");
+		Start s = new Start("missionLv=5", "playedDatsu=1", "playedIku=1").run("wait 0.5\npress TitleMain onPressHGButton\nwait 1.8\ntilt 0.01\nwait 3.8\nshow gokou\nwait 1\nkey escape\nwait 0.5\nshow uiPanel\n");
 		Assert.Contains("active=True", s.shown("gokou"));
 		Assert.Contains("[native] alert スカルプリンモードがアンロックされた!", s.output);
 		Assert.Equal("6", s.prefs["missionLv"]);

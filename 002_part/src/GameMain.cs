@@ -599,7 +599,7 @@ public class GameMain : MonoBehaviour
 						// Random.Range with ints excludes the upper bound, so idx is 0..3.
 						int idx = Random.Range(0, 4);
 						nextHageSprite.GetComponent<Hage>().setHusahusa(idx);
-						hageSpriteChange.setSpriteTo(nextHageSprite, idx);
+						hageSpriteChange.setSpriteTo(nextHageSprite, UserData.optionPrivacy ? 5 + idx : idx);
 						hageTargetScript = hageSprite.GetComponent<Hage>();
 						
 						idx = hageSpriteChange.getSpriteIndex(hageSprite);

@@ -138,7 +138,7 @@ public class GameoverPanel : MonoBehaviour
     {
         string type = isTwitter ? "twitter" : "facebook";
         int recordInt = (int)this._recordTime;
-        int recordFrac = (int)((this._recordTime - recordInt) * 100);
+        int recordFrac = (int)(this._recordTime * 100) - recordInt * 100;
         var recordFracString = recordFrac < 10 ? "0" + recordFrac : "" + recordFrac;
         string j = "\nhttp://games.example/hagame/ ";
         string i = Language.isJp() ? "ハゲームＨＧで" + recordInt + "秒" + recordFracString + "を達成しました。" + j : "My score is " + recordInt + "." + recordFracString + " seconds on bald head!" + j;

@@ -86,7 +86,7 @@ public class HGMain: MonoBehaviour
 		// Tilt is sampled every 0.15 s and added to borderBalance. A held tilt therefore keeps
 		// speeding the drift up. Starting acceleroTime at the interval makes the first frame
 		// sample at once.
-		if (this.status == Status.LANDING || this.status == Status.GAME) {
+		if (this.status == Status.LANDING) {
 			this.acceleroTime += Time.deltaTime;
 			if (this.acceleroTime >= ACCELERO_INTERVAL) {
 				// Subtracting instead of zeroing keeps the remainder, so the sample rate does not

@@ -53,7 +53,7 @@ public class Hage : MonoBehaviour
 			return;
 		}
 
-		if (this.HPs [kamitabaIndex] < 0) {
+		if (this.HPs [kamitabaIndex] <= 0) {
 			return;
 		}
 			

@@ -294,6 +294,7 @@ private void _status_EMPTY_WAIT()
 		statusTime = Random.Range(TIME_EMPTY_WAIT_MIN, TIME_EMPTY_WAIT_MAX);
 
 		hageBase.SetActive(false);
+		hageSprite.transform.localPosition = new Vector3(0, DEEP_Y, 0);
 }
 
 private void _status_HAGE_UP()

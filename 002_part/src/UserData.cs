@@ -153,13 +153,12 @@ public class UserData : MonoBehaviour {
 		DateTime dt_tss = DateTime.FromBinary(Convert.ToInt64(everyTomorrow));  // 次回の起動日
 		Debug.Log("[check every day] today:" + dt_t + "(" + everyToday + ") / tomorrow:" + everyTomorrow);
 
-		// Only day and month are compared, not the year. A launch exactly one year later, on the
-		// same date, still counts as the same day.
-		if (dt_t.Day == dt_yest.Day && dt_t.Month == dt_yest.Month) {  // 日付が同じ
+		// Whole dates are compared, so a launch one year later on the same date is not the same day.
+		if (dt_t.Date == dt_yest.Date) {  // 日付が同じ
 			Debug.Log("same day.");
 			return -1;
 
-		} else if (dt_t.Day == dt_tss.Day && dt_t.Month == dt_tss.Month) {  // 次の日
+		} else if (dt_t.Date == dt_tss.Date) {  // 次の日
 			DateTime dt_tt = dt_t.AddDays(1);
 			everyCount++;
 			everyToday = dt_t.ToBinary().ToString();
