@@ -39,6 +39,11 @@ public class JobTests {
 		s.run("wait 0.5\nshow uiPanel\n", "http://127.0.0.1:1");
 		Assert.Contains("[www]", s.output);
 		Assert.Contains("active=False", s.shown("uiPanel"));
+
+		string failsOnce = Start.serveSettings("<items><item id=\"1.0\"><en><edit_service>1</edit_service></en></item></items>", 1);
+		s.run("wait 0.5\nshow uiPanel\nwait 3\nshow uiPanel\n", failsOnce);
+		Assert.Contains("active=False", s.output.Split('\n').First(l => l.StartsWith("uiPanel active=")));
+		Assert.Contains("active=True", s.shown("uiPanel"));
 	}
 
 	[Fact]

@@ -71,15 +71,16 @@ public sealed class Start {
 		return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	// A settings server for a folder other than stubs/server, holding the given settings file.
-	public static string serveSettings(string xml) {
+	// A settings server for a folder other than stubs/server, holding the given settings file; the
+	// first `fails` requests for it get a 404.
+	public static string serveSettings(string xml, int fails = 0) {
 		string dir = Directory.CreateTempSubdirectory().FullName;
 		Directory.CreateDirectory(Path.Combine(dir, "more_apps"));
 		File.WriteAllText(Path.Combine(dir, "more_apps", "app_hagame_and.xml"), xml);
-		return serve(dir);
+		return serve(dir, fails);
 	}
 
-	private static string serve(string dir) {
+	private static string serve(string dir, int fails = 0) {
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -92,7 +93,7 @@ public sealed class Start {
 			while (true) {
 				HttpListenerContext c = listener.GetContext();
 				string path = Path.Combine(dir, c.Request.Url.AbsolutePath.TrimStart('/'));
-				if (File.Exists(path)) {
+				if (File.Exists(path) && fails-- <= 0) {
 					byte[] body = File.ReadAllBytes(path);
 					c.Response.OutputStream.Write(body, 0, body.Length);
 				}

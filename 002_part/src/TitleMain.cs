@@ -63,10 +63,17 @@ public class TitleMain : MonoBehaviour {
 
 	public IEnumerator loadStageData(System.Action<string> callback) {
 		// The random query value makes each request URL different, so a cached copy of the
-		// settings file is not reused.
+		// settings file is not reused. A failed download gives empty text: it is tried again every
+		// 3 seconds, and the menu stays hidden until the file arrives.
 		var url = Setting.SETTING_XML + "?" + Random.value;
 		var www = new WWW(url);
 		yield return www;
+		while (www.text == string.Empty) {
+			Debug.Log("XML Error : no reply, retry.");
+			yield return new WaitForSeconds(3.0f);
+			www = new WWW(url);
+			yield return www;
+		}
 		callback(www.text);
 	}
 	/// <summary>
