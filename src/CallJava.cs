@@ -253,8 +253,7 @@ public class CallJava
     {
         AndroidJavaClass bridge = new AndroidJavaClass(_getClassPath());
         // Uses the callString entry point; the value is returned as the Java side gives it.
-        string result = bridge.CallStatic<string>("callString", "getTextFieldText", String.Empty, String.Empty, String.Empty, String.Empty);
-        return result;
+        return bridge.CallStatic<string>("callString", "getTextFieldText", String.Empty, String.Empty, String.Empty, String.Empty);
     }
 
     ////////////////////////////////////////////////

@@ -494,8 +494,7 @@ public class GameMain : MonoBehaviour
 			
 			borderSprite.transform.position = newPos;
 			
-			float tmp = Vector3.Distance(newPos, oldPos);
-			nukegeDistance -= tmp;
+			nukegeDistance -= Vector3.Distance(newPos, oldPos);
 			// A Nukege object is spawned for every 3 units the border travels. The B prefab is
 			// used on levels 2 and 4.
 			if(nukegeDistance < .01f)
@@ -579,7 +578,7 @@ public class GameMain : MonoBehaviour
 					float rad = Mathf.Atan2(p.y - targetHage.transform.position.y , p.x - targetHage.transform.position.x);
 					// This inverts the rad mapping. Atan2 is measured from the +x axis, so the top
 					// of the head (π/2) gives borderCenter 0.
-					borderCenter = -(rad - Mathf.PI * .5f) * 30f;
+					borderCenter = -(rad - PI_HALF) * 30f;
 					
 					if(targetHage == nextHageSprite)
 					{
@@ -664,10 +663,8 @@ public class GameMain : MonoBehaviour
 
 				if(Native.isGameCenterLogin())
 				{
-					int n = 0;
 					// Scores are sent as whole milliseconds. For example, 12.3456 s becomes 12345.
-					n = (int)(UserData.bestTime * 1000);
-					Native.sendIntScore(Setting.LEADER_BOARD_ID, n);
+					Native.sendIntScore(Setting.LEADER_BOARD_ID, (int)(UserData.bestTime * 1000));
 				}
 
 
@@ -885,8 +882,7 @@ public class GameMain : MonoBehaviour
 				if (gameoverPanel == null) {
 					return;
 				}
-			bool complete = gameoverPanel.settingPanel.checkMissionCompleteActions ();
-			if (complete == true) {
+			if (gameoverPanel.settingPanel.checkMissionCompleteActions ()) {
 				gameoverPanel.focusCursor.move ();
 			}
 		}

@@ -18,7 +18,7 @@ public class HGMain: MonoBehaviour
 	/// In GAME the angle from the top of the head is borderCenter / 30. Passing ±PI_HALF, a quarter
 	/// turn, means falling off.
 	/// </summary>
-	private static readonly float PI_HALF = (float)(Mathf.PI * 0.5f);
+	private static readonly float PI_HALF = Mathf.PI * 0.5f;
 	private static readonly float FALL_GRAVITY = -30.0f;
 
 	private enum Status{
@@ -122,10 +122,9 @@ public class HGMain: MonoBehaviour
 				}
                 return;
 			}
-			float borderCenterRatio = 1;
 			this.playerAngZ += this.borderBalance * 0.1f;
 			pos = this.playerSprite.transform.eulerAngles;
-            pos.z = this.playerAngZ * borderCenterRatio;
+            pos.z = this.playerAngZ;
 			this.playerSprite.transform.eulerAngles = pos;
 
 
@@ -242,10 +241,9 @@ public class HGMain: MonoBehaviour
             this.playerSprite.transform.position = pos;
 			if (isFalled) {
                 this.timeDisplay.gameObject.SetActive(false);
-				var goukouMoveDist = Vector3.Distance(basePlayerPos, pos);
 				// The fall starts downward with a speed equal to the length of the last step on
 				// the head.
-				this.borderFall = -goukouMoveDist;
+				this.borderFall = -Vector3.Distance(basePlayerPos, pos);
 				this.status = Status.FALL;
 			}
 

@@ -32,7 +32,7 @@ public class Hage : MonoBehaviour
 			var p = (GameObject)Object.Instantiate (Resources.Load (name), pos, Quaternion.identity);
 			p.transform.parent = this.transform;
 			var angle = (i - 10) * 8 + 90;
-			var t = angle * (float)Mathf.PI / 180;
+			var t = angle * Mathf.PI / 180;
 			pos.x = Mathf.Cos (t) * 3.4f;
 			pos.y = Mathf.Sin (t) * 3.4f;
 			pos.z = -2;

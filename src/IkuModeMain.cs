@@ -307,7 +307,7 @@ private void _status_HAGE_UP()
 		startStatusTime = statusTime;
 		
 		// Each of the four edges has a 1/4 chance.
-		POS pos = (POS)(Random.value < 0.5f ? (Random.value < 0.5f ? POS.LEFT : POS.RIGHT) : (Random.value < 0.5f ? POS.BOTTOM : POS.TOP));
+		POS pos = Random.value < 0.5f ? (Random.value < 0.5f ? POS.LEFT : POS.RIGHT) : (Random.value < 0.5f ? POS.BOTTOM : POS.TOP);
 		
 		Vector3 p = new Vector3();
 		
@@ -410,10 +410,8 @@ private void _status_GAMEOVER()
 		}
 		
 		if(Native.isGameCenterLogin()){
-				int score = 0;
 				// Sent in milliseconds: a best of 12.345 s is sent as 12345.
-				score = (int)(UserData.bestTime * 1000);
-				Native.sendIntScore(Setting.LEADER_BOARD_ID, score);
+				Native.sendIntScore(Setting.LEADER_BOARD_ID, (int)(UserData.bestTime * 1000));
 		}
 		
 		timeDisplay.hideNewrecordText();

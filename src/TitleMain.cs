@@ -164,8 +164,7 @@ public class TitleMain : MonoBehaviour {
 		}
 		this._showDebugMessage();
 
-		bool c = settingPanel.checkMissionCompleteActions();
-		if (c) focusCursor.move();
+		if (settingPanel.checkMissionCompleteActions()) focusCursor.move();
 
 		// Unity does not send OnApplicationPause(false) on a cold start, so the resume path is run
 		// by hand once to do the launch checks.
@@ -198,8 +197,7 @@ public class TitleMain : MonoBehaviour {
 		if (!pauseStatus) {
 			UserData.setup();
 			settingPanel.setupLoginBonusPanel(loginBonusPanel);
-			bool b = settingPanel.checkMissionCompleteActions();
-			if (b) focusCursor.move();
+			if (settingPanel.checkMissionCompleteActions()) focusCursor.move();
 
 			if (UserData.optionNews) {
 				Oshirase.checkNewOshirase();
