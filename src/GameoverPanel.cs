@@ -140,9 +140,9 @@ public class GameoverPanel : MonoBehaviour
         int recordInt = (int)this._recordTime;
         int recordFrac = (int)(this._recordTime * 100) - recordInt * 100;
         var recordFracString = recordFrac < 10 ? "0" + recordFrac : "" + recordFrac;
-        string j = "\nhttp://games.example/hagame/ ";
-        string i = Language.isJp() ? "ハゲームＨＧで" + recordInt + "秒" + recordFracString + "を達成しました。" + j : "My score is " + recordInt + "." + recordFracString + " seconds on bald head!" + j;
-        Native.shareText(type, i);
+        string url = "\nhttp://games.example/hagame/ ";
+        string message = Language.isJp() ? "ハゲームＨＧで" + recordInt + "秒" + recordFracString + "を達成しました。" + url : "My score is " + recordInt + "." + recordFracString + " seconds on bald head!" + url;
+        Native.shareText(type, message);
         // The reward image and callback fire as soon as the share is requested, without waiting
         // for a result.
         this.kaniImg.gameObject.SetActive(true);

@@ -49,20 +49,19 @@ public class GetCrossLineAndCircle : MonoBehaviour
         }
         var move1 = diff * t1;
         var move2 = diff * t2;
-        Vector2 restult;
-        restult = new Vector2();
+        Vector2 result = new Vector2();
         var pos1 = lineStart + move1;
         var pos2 = lineStart + move2;
         int crossCount = 0;
         if (t1 <= 1 && t1 >= 0)
         {
             crossCount++;
-            restult = pos1;
+            result = pos1;
         }
         if (t2 <= 1 && t2 >= 0)
         {
             crossCount++;
-            restult = pos2;
+            result = pos2;
         }
 
         if (crossCount == 0)
@@ -71,7 +70,7 @@ public class GetCrossLineAndCircle : MonoBehaviour
         }
         else if (crossCount == 1)
         {
-            return new Vector2[] { restult };
+            return new Vector2[] { result };
         }
         else
         {

@@ -145,11 +145,11 @@ public class HGMain: MonoBehaviour
 					// クリアモードの場合
 					this.timeDisplay.gameObject.SetActive(true);
 					this.timeDisplay.setTime(GAME_TIME);
-					var degree = Mathf.Atan2(this.playerSprite.transform.position.y - this.groundPos.y, this.playerSprite.transform.position.x - this.groundPos.x);
+					var radian = Mathf.Atan2(this.playerSprite.transform.position.y - this.groundPos.y, this.playerSprite.transform.position.x - this.groundPos.x);
 					// Atan2 measures from +x anticlockwise, while GAME measures from the top
 					// clockwise, scaled by 30. A landing straight above (π/2) gives borderCenter
 					// 0.
-					this.borderCenter = -(degree - HGMain.PI_HALF) * 30;
+					this.borderCenter = -(radian - HGMain.PI_HALF) * 30;
 					this.status = Status.LANDING_WAIT;	// 待機状態に遷移
 					this.statusTime = 0.5f;
 				} else {

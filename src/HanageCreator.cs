@@ -49,9 +49,9 @@ public class HanageCreator : MonoBehaviour
 		if (_isHanageEnabled) { 
 	        // The single hair grows 0.1 scale per second with no cap until changeFace resets it.
 	        this.hanageScaleY += Time.deltaTime * 0.1f;
-	        var pos = this.hanage.transform.localScale;
-	        pos.y = this.hanageScaleY;
-	        this.hanage.transform.localScale = pos;
+	        var scale = this.hanage.transform.localScale;
+	        scale.y = this.hanageScaleY;
+	        this.hanage.transform.localScale = scale;
 		}
 
         // A burst lasts 1.0 s: 0.1 s growing, 0.8 s holding, 0.1 s shrinking, then it is

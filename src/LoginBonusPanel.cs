@@ -13,8 +13,8 @@ public class LoginBonusPanel : MonoBehaviour {
     public Button btnClose;
 	
 	private int _stampNum;
-	private onCalbackStomping _callbackStomp;
-	public delegate void onCalbackStomping(int num);
+	private onCallbackStomping _callbackStomp;
+	public delegate void onCallbackStomping(int num);
 	
 	private bool closeBtnLock;
 	
@@ -28,7 +28,7 @@ public class LoginBonusPanel : MonoBehaviour {
 	/// stampNum is the number of stamps already earned, 0 to 6. The next stamp is shown by
 	/// animation; for values outside that range sprite stays null.
 	/// </summary>
-	public void setup(int stampNum, onCalbackStomping callback){
+	public void setup(int stampNum, onCallbackStomping callback){
 			// スタンプ数初期化
 			_stampNum = stampNum;
 			// コールバック初期化

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The next slot time is kept in PlayerPrefs under "oshiraseStartTime".
 /// </summary>
 public class Oshirase : MonoBehaviour{
-	private static int	DEBUG_MIN_INTARVAL = 3;
+	private static int	DEBUG_MIN_INTERVAL = 3;
 
 	private static string[]	WEEK_MESSAGES = new string[]{
 		"日曜日だよ。 ",
@@ -102,9 +102,9 @@ public class Oshirase : MonoBehaviour{
 			// 最後のoshiraseの日時記録
 			System.DateTime lastTime;
 			if (Setting.debugLocalNotification) {
-				// In debug mode seconds are dropped and the next slot is DEBUG_MIN_INTARVAL
+				// In debug mode seconds are dropped and the next slot is DEBUG_MIN_INTERVAL
 				// minutes ahead.
-				lastTime = new System.DateTime(nowTime.Year, nowTime.Month, nowTime.Day, nowTime.Hour, nowTime.Minute, 0).AddMinutes(Oshirase.DEBUG_MIN_INTARVAL);
+				lastTime = new System.DateTime(nowTime.Year, nowTime.Month, nowTime.Day, nowTime.Hour, nowTime.Minute, 0).AddMinutes(Oshirase.DEBUG_MIN_INTERVAL);
 				Oshirase.saveOshiraseStartTime(lastTime);
 			}
 			else {
@@ -225,8 +225,8 @@ public class Oshirase : MonoBehaviour{
 					int duration = 1;
 					// 経過時間 / 開始時からの時間
 					int timeNum = physicalLengthSpan.Days * 24 * 60 + physicalLengthSpan.Hours * 60 + physicalLengthSpan.Minutes;
-					if (timeNum >= Oshirase.DEBUG_MIN_INTARVAL) {
-						duration += timeNum / Oshirase.DEBUG_MIN_INTARVAL;
+					if (timeNum >= Oshirase.DEBUG_MIN_INTERVAL) {
+						duration += timeNum / Oshirase.DEBUG_MIN_INTERVAL;
 					}
 					duration = 1;// GD:電池減るのでほんとはダメ
 
@@ -240,7 +240,7 @@ public class Oshirase : MonoBehaviour{
 						Native.simpleAlert("通知設定がオフのためお知らせの更新(+" + duration + ")はありません");
 					}
 
-					oshiraseStartTime = oshiraseStartTime.AddMinutes(duration * Oshirase.DEBUG_MIN_INTARVAL);
+					oshiraseStartTime = oshiraseStartTime.AddMinutes(duration * Oshirase.DEBUG_MIN_INTERVAL);
 					Oshirase.saveOshiraseStartTime(oshiraseStartTime);
 				}
 			}

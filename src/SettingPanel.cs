@@ -169,7 +169,7 @@ public class SettingPanel : MonoBehaviour {
 				Native.hideNendIcon();
 			}
 			else {
-				_setOhiraseNotifications();
+				_setOshiraseNotifications();
 			}
 		}
 		else {
@@ -196,14 +196,14 @@ public class SettingPanel : MonoBehaviour {
 		oshirasePanel.SetActive(false);
 		Setting.showNendIcon();
 
-		_setOhiraseNotifications();
+		_setOshiraseNotifications();
 	}
 
-	private void _setOhiraseNotifications() {
+	private void _setOshiraseNotifications() {
 		// At 32 or more every notice has been delivered, so only the empty loop is scheduled.
-		bool isSucsess = Oshirase.create(UserData.haveOshirase>=32);
+		bool isSuccess = Oshirase.create(UserData.haveOshirase>=32);
 
-		if (isSucsess) {
+		if (isSuccess) {
 			UserData.optionNews = true;
 			UserData.saveOptionNews();
 		}

@@ -17,15 +17,15 @@ public class UITimeDisplay : MonoBehaviour {
 	/// shown.
 	/// </summary>
 	public void setTime(float time) {
-		int i = (int)time;
-		float mafter = (time - i);  // 小数点以下
-		int mm = (int)(mafter * 100);  // 1/100秒(0~99)
+		int intTime = (int)time;
+		float mili = time - intTime;  // 小数点以下
+		int mm = (int)(mili * 100);  // 1/100秒(0~99)
 		string mms = mm < 10 ? "0"+mm : string.Empty+mm;  // 1桁なら先頭に0を付ける
 		mm1.sprite = numSprites[int.Parse(mms.Substring(0, 1))];
 		mm2.sprite = numSprites[int.Parse(mms.Substring(1, 1))];
 
-		int minute = i/60;  // 分
-		int sec = i-minute*60;  // 秒
+		int minute = intTime/60;  // 分
+		int sec = intTime-minute*60;  // 秒
 		string minutes = minute < 10 ? "0"+minute : string.Empty+minute;  // 1桁なら0を付ける
 		string seconds = sec < 10 ? "0"+sec : string.Empty+sec;
 		m1.sprite = numSprites[int.Parse(minutes.Substring(0, 1))];

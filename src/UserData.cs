@@ -132,11 +132,11 @@ public class UserData : MonoBehaviour {
 	/// form checkEveryDay parses.
 	/// </summary>
 	public static void startEveryDayCheck() {
-		DateTime dt_t = DateTime.Now;
-		DateTime dt_tt = dt_t.AddDays(1);
+		DateTime today = DateTime.Now;
+		DateTime tomorrow = today.AddDays(1);
 		everyCount = 0;
-		everyToday = dt_t.ToBinary().ToString();
-		everyTomorrow = dt_tt.ToBinary().ToString();
+		everyToday = today.ToBinary().ToString();
+		everyTomorrow = tomorrow.ToBinary().ToString();
 		PlayerPrefs.SetInt("everyCount", everyCount);
 		PlayerPrefs.SetString("everyToday", everyToday);
 		PlayerPrefs.SetString("everyTomorrow", everyTomorrow);
@@ -148,21 +148,21 @@ public class UserData : MonoBehaviour {
 	/// </summary>
 	public static int checkEveryDay() {
 		// 起動日チェック
-		DateTime dt_t = DateTime.Now;  // 今日
-		DateTime dt_yest = DateTime.FromBinary(Convert.ToInt64(everyToday));  // 前回の起動日
-		DateTime dt_tss = DateTime.FromBinary(Convert.ToInt64(everyTomorrow));  // 次回の起動日
-		Debug.Log("[check every day] today:" + dt_t + "(" + everyToday + ") / tomorrow:" + everyTomorrow);
+		DateTime today = DateTime.Now;  // 今日
+		DateTime lastDay = DateTime.FromBinary(Convert.ToInt64(everyToday));  // 前回の起動日
+		DateTime nextDay = DateTime.FromBinary(Convert.ToInt64(everyTomorrow));  // 次回の起動日
+		Debug.Log("[check every day] today:" + today + "(" + everyToday + ") / tomorrow:" + everyTomorrow);
 
 		// Whole dates are compared, so a launch one year later on the same date is not the same day.
-		if (dt_t.Date == dt_yest.Date) {  // 日付が同じ
+		if (today.Date == lastDay.Date) {  // 日付が同じ
 			Debug.Log("same day.");
 			return -1;
 
-		} else if (dt_t.Date == dt_tss.Date) {  // 次の日
-			DateTime dt_tt = dt_t.AddDays(1);
+		} else if (today.Date == nextDay.Date) {  // 次の日
+			DateTime tomorrow = today.AddDays(1);
 			everyCount++;
-			everyToday = dt_t.ToBinary().ToString();
-			everyTomorrow = dt_tt.ToBinary().ToString();
+			everyToday = today.ToBinary().ToString();
+			everyTomorrow = tomorrow.ToBinary().ToString();
 
 			PlayerPrefs.SetInt("everyCount", everyCount);
 			PlayerPrefs.SetString("everyToday", everyToday);
