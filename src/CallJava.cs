@@ -120,7 +120,7 @@ public class CallJava
     }
 
     /// <summary>
-    /// Nends the ad显示插页广告
+    /// Shows the nend interstitial ad.
     /// </summary>
     public static void ShowNendInterstitial()
     {
@@ -150,7 +150,7 @@ public class CallJava
     }
 
     /// <summary>
-    /// 设置Appli
+    /// Sets up the Appli promotion.
     /// </summary>
     public static void SetupAppliPromotion()
     {

@@ -300,7 +300,21 @@ public class HGMain: MonoBehaviour
             {
                 Oshirase.checkNewOshirase();
             }
-            if (Setting.debugWeekPlay && UserData.missionLv == 4)             {                                 UserData.missionLv = 5;                  UserData.saveMissionLv();                 Native.simpleAlert("(Debug)" + Setting.UNLOCKED_MESSAGE[4]);             }             else if (Setting.debugWeekPlay && UserData.haveOshirase < 7 && UserData.optionNews)             {                 UserData.haveOshirase = 7;                 UserData.saveHaveOshirase();                 UserData.unlockDatsuMode();                 UserData.unlockIkuMode();                 Oshirase.create(false);                 Native.simpleAlert("(Debug)お知らせ７まで見たことにしました。一度再起動してください。");             }
+            if (Setting.debugWeekPlay && UserData.missionLv == 4)
+            {
+                UserData.missionLv = 5;
+                UserData.saveMissionLv();
+                Native.simpleAlert("(Debug)" + Setting.UNLOCKED_MESSAGE[4]);
+            }
+            else if (Setting.debugWeekPlay && UserData.haveOshirase < 7 && UserData.optionNews)
+            {
+                UserData.haveOshirase = 7;
+                UserData.saveHaveOshirase();
+                UserData.unlockDatsuMode();
+                UserData.unlockIkuMode();
+                Oshirase.create(false);
+                Native.simpleAlert("(Debug)お知らせ７まで見たことにしました。一度再起動してください。");
+            }
         }
     }
 }

@@ -14,7 +14,7 @@ public class IkuModeMain : MonoBehaviour
 		private float UP_MAX = 1.0f;
 		
 		/// <summary>
-		/// Hit radius in world units before scaling; line 163 multiplies it by the sprite's x
+		/// Hit radius in world units before scaling; Update multiplies it by the sprite's x
 		/// scale, so at scale 0.6 a tap must land within 2.0 units.
 		/// </summary>
 		private static readonly float HAGE_R = 10.0f/3.0f;
